@@ -20,4 +20,13 @@ namespace ToolbarLib
             Style = style;
         }
     }
+
+    [Flags]
+    public enum BandObjectStyle : uint
+    {
+        Vertical = 1,
+        Horizontal = 2,
+        ExplorerToolbar = 4,
+        TaskBar = 8
+    }
 }

@@ -171,11 +171,9 @@ namespace ToolbarLib
                 Hide();
         }
 
-        // called when the toolband will be closed, releases and disposes the control
+        // called when the toolband will be closed, disposes the control
         public virtual void CloseDW(uint dwReserved)
         {
-            components.Dispose();
-            Marshal.ReleaseComObject(dwReserved);
             Dispose(true);
         }
 
@@ -230,6 +228,31 @@ namespace ToolbarLib
                 // need to see how to differientiate between an instantiation by explorer itself
                 // or by the designer
             }
+        }
+
+        // keeps the site and attaches the explorer that its service provider hands out
+        private void _SetSite(object pUnkSite)
+        {
+            if (BandObjectSite != null && Marshal.IsComObject(BandObjectSite))
+                Marshal.ReleaseComObject(BandObjectSite);
+            if (Explorer != null && Marshal.IsComObject(Explorer))
+                Marshal.ReleaseComObject(Explorer);
+
+            BandObjectSite = (IInputObjectSite)pUnkSite;
+
+            Guid guid = ExplorerGUIDs.IID_IWebBrowserApp;
+            Guid riid = ExplorerGUIDs.IID_IUnknown;
+            object w;
+            ((_IServiceProvider)BandObjectSite).QueryService(ref guid, ref riid, out w);
+
+            // the browser's COM object needs a typed wrapper; a managed browser is one already
+            Explorer = w as WebBrowserClass ?? (WebBrowserClass)Marshal.CreateWrapperOfType(w, typeof(WebBrowserClass));
+
+            // see ExplorerAttached: fired once the control window exists
+            if (IsHandleCreated)
+                OnExplorerAttached(EventArgs.Empty);
+            else
+                HandleCreated += delegate { OnExplorerAttached(EventArgs.Empty); };
         }
 
         // IObjectWithSite::GetSite is called when the band object is created/destroyed.
@@ -417,19 +440,19 @@ namespace ToolbarLib
                         try
                         {
                             Toolbar.Webservice.EvroNo oTool = new Toolbar.Webservice.EvroNo();
-                            Toolbar.Webservice.User oUserData = new Toolbar.Webservice.User();
+                            lorroLin.EvroNo.User oUserData = new lorroLin.EvroNo.User();
                             oUserData.UID = sUID;
 
                             // The server returns the user record; its ID, not the local UID, links
                             // the setting to the user.
                             oUserData = oTool.ConnectUserUID(sUID, oUserData);
 
-                            Toolbar.Webservice.UserSetting oSetting = new Toolbar.Webservice.UserSetting();
+                            lorroLin.EvroNo.UserSetting oSetting = new lorroLin.EvroNo.UserSetting();
                             oSetting.UserID = oUserData.ID;
                             oSetting.MainUser = oUserData;
                             oSetting.KeyID = 0;
                             oSetting.Key = "timezonedisplay";
-                            oSetting.UserSettingType = Toolbar.Webservice.UserSettingType.UserSetting;
+                            oSetting.UserSettingType = lorroLin.EvroNo.UserSettingType.UserSetting;
                             oSetting.Value = ti.DaylightName;
                             // Each update has its own try, so a failed "timezonedisplay" write
                             // does not stop the "timezone" write.

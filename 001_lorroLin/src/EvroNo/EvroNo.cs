@@ -779,5 +779,29 @@ namespace lorroLin.EvroNo {
             }
         }
     }
+    
+    [System.Serializable]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.1433")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://toolbar.example/")]
+    public enum UserStatus {
+        
+        Unknown,
+    }
+    
+    [System.Serializable]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.1433")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://toolbar.example/")]
+    public enum WeatherScale {
+        
+        Unknown,
+    }
+    
+    [System.Serializable]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.1433")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://toolbar.example/")]
+    public enum UserSettingType {
+        
+        UserSetting,
+    }
 }
 #pragma warning restore 1591

@@ -109,6 +109,10 @@ namespace ToolbarLib.Toolbar.Suggest.Webservice {
     
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "2.0.50727.1433")]
+    public delegate void GetSuggestionsCompletedEventHandler(object sender, GetSuggestionsCompletedEventArgs e);
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "2.0.50727.1433")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     public partial class GetSuggestionsCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
