@@ -82,6 +82,19 @@ namespace Tests
             }
         }
 
+        // Shows the band on its site in a form, with the focus on a text box beside it.
+        static TextBox ShowBeside(Form form, DrateNexToolbar band, TestSite site)
+        {
+            TextBox outside = new TextBox();
+            form.Controls.Add(outside);
+            form.Controls.Add(band);
+            band.SetSite(site);
+            form.Show();
+            outside.Focus();
+            Application.DoEvents();
+            return outside;
+        }
+
         [Fact]
         public void TabMovesTheFocusInsideTheBand()
         {
@@ -91,14 +104,7 @@ namespace Tests
                 TextBox first = new TextBox(), second = new TextBox();
                 band.Controls.Add(first);
                 band.Controls.Add(second);
-                TextBox outside = new TextBox();
-                form.Controls.Add(outside);
-                form.Controls.Add(band);
-                TestSite site = new TestSite();
-                band.SetSite(site);
-                form.Show();
-                outside.Focus();
-                Application.DoEvents();
+                ShowBeside(form, band, new TestSite());
                 Assert.Equal(1, band.HasFocusIO());
 
                 MSG msg = new MSG();
@@ -123,14 +129,8 @@ namespace Tests
             using (Form form = new Form())
             using (DrateNexToolbar band = new DrateNexToolbar())
             {
-                TextBox outside = new TextBox();
-                form.Controls.Add(outside);
-                form.Controls.Add(band);
                 TestSite site = new TestSite();
-                band.SetSite(site);
-                form.Show();
-                outside.Focus();
-                Application.DoEvents();
+                TextBox outside = ShowBeside(form, band, site);
 
                 MSG msg = new MSG();
                 band.UIActivateIO(1, ref msg);
