@@ -63,6 +63,7 @@ namespace ToolbarLib
 				}
 				catch (Exception)
 				{};
+				service.Dispose();
 			}
 		
 		}
@@ -81,6 +82,7 @@ namespace ToolbarLib
 				}
 				catch
 				{};
+				service.Dispose();
 			}
 		}
 		/// <summary>
@@ -105,11 +107,13 @@ namespace ToolbarLib
 				}
 
 				// Image.FromStream needs its stream open for as long as the image lives, so ms is
-				// not disposed.
+				// not disposed. It reads from the stream's position, so that goes back to the start.
+				ms.Position = 0;
 				img = Image.FromStream(ms);
 				pTable.Add(pURL,img);
 				}
 				catch{}
+				finally { myWebClient.Dispose(); }
 			}
 			else
 			{
@@ -153,8 +157,10 @@ namespace ToolbarLib
                     else
                         tz.TimeZoneGMT = 0;
                     tmpzones.Add(tz);
+                    key2.Close();
 
                 }
+                key.Close();
 
                 //sort the time zones by their GMT offset
                 for (int j = 0; j < tmpzones.Count; j++)

@@ -159,7 +159,7 @@ namespace ToolbarLib
                 dbi.dwMask &= ~DBIM.BKCOLOR;
             }
 
-            dbi.dwModeFlags = DBIMF.BREAK;
+            dbi.dwModeFlags |= DBIMF.BREAK;
         }
 
         // this method gets called anytime the band is shown or hidden
@@ -373,7 +373,9 @@ namespace ToolbarLib
 
             if (key != null)
             {
-                return Convert.ToString(key.GetValue("Version"));
+                string sVersion = Convert.ToString(key.GetValue("Version"));
+                key.Close();
+                return sVersion;
             }
 
             return "";
@@ -390,7 +392,9 @@ namespace ToolbarLib
 
             if (key != null)
             {
-                return Convert.ToString(key.GetValue("OsVersion"));
+                string sOsVersion = Convert.ToString(key.GetValue("OsVersion"));
+                key.Close();
+                return sOsVersion;
             }
 
             return "";
@@ -551,22 +555,24 @@ namespace ToolbarLib
 
             // ICO H Implemented Category
             if (0 != (((uint)dwStyle) & ((uint)BandObjectStyle.Horizontal)))
-                keyImplCat.CreateSubKey("{00021493-0000-0000-C000-000000000046}");
+                keyImplCat.CreateSubKey("{00021493-0000-0000-C000-000000000046}").Close();
 
             // ICO V Implemented Category
             if (0 != (((uint)dwStyle) & ((uint)BandObjectStyle.Vertical)))
-                keyImplCat.CreateSubKey("{00021494-0000-0000-C000-000000000046}");
+                keyImplCat.CreateSubKey("{00021494-0000-0000-C000-000000000046}").Close();
 
             // ICO Task Bar Implemented Category
             if (0 != (((uint)dwStyle) & ((uint)BandObjectStyle.TaskBar)))
-                keyImplCat.CreateSubKey("{00021492-0000-0000-C000-000000000046}");
+                keyImplCat.CreateSubKey("{00021492-0000-0000-C000-000000000046}").Close();
 
             // Writing the GUID under the browser's Toolbar key makes the band load at startup; the
             // value is the display name.
             if (0 != (((uint)dwStyle) & ((uint)BandObjectStyle.ExplorerToolbar)))
                 //Add to bands that will be loaded at startup.
-                Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Internet Explorer\Toolbar").SetValue(sGUID,dwName);
+                using (RegistryKey keyToolbar = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Internet Explorer\Toolbar"))
+                    keyToolbar.SetValue(sGUID,dwName);
 
+            keyImplCat.Close();
             keyParent.Close();
         }
 
