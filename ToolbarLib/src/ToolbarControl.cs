@@ -502,7 +502,7 @@ namespace ToolbarLib
 
                 // The "B" format gives the braced string form, e.g. "{2FBF9890-...}", which
                 // ShowBrowserBar takes as a bar CLSID.
-                object barGuid = new Guid("2FBF9890-6C46-4a4a-A910-C05BCEEA7FD4").ToString("B");
+                object barGuid = new Guid(Constants.ToolbarGUID).ToString("B");
                 object barSize = null;
                 object showBar = true;
                 ((IWebBrowser2)browser).ShowBrowserBar(ref barGuid, ref showBar, ref barSize);
@@ -514,7 +514,7 @@ namespace ToolbarLib
                     // failure, such as a missing key or no access rights, is ignored.
                     Registry.LocalMachine.DeleteSubKey(
                       @"SOFTWARE\Microsoft\Windows\CurrentVersion\Explorer\"
-                      + @"Browser Helper Objects\{2FBF9890-6C46-4a4a-A910-C05BCEEA7FD4}");
+                      + @"Browser Helper Objects\{" + Constants.ToolbarGUID + "}");
                 }
                 catch { }
             }
@@ -554,20 +554,20 @@ namespace ToolbarLib
             keyParent.SetValue("HelpText", dwHelpText);     // Menühelptext
 
             // ICO H Implemented Category
-            if (0 != (((uint)dwStyle) & ((uint)BandObjectStyle.Horizontal)))
+            if (0 != (dwStyle & BandObjectStyle.Horizontal))
                 keyImplCat.CreateSubKey("{00021493-0000-0000-C000-000000000046}").Close();
 
             // ICO V Implemented Category
-            if (0 != (((uint)dwStyle) & ((uint)BandObjectStyle.Vertical)))
+            if (0 != (dwStyle & BandObjectStyle.Vertical))
                 keyImplCat.CreateSubKey("{00021494-0000-0000-C000-000000000046}").Close();
 
             // ICO Task Bar Implemented Category
-            if (0 != (((uint)dwStyle) & ((uint)BandObjectStyle.TaskBar)))
+            if (0 != (dwStyle & BandObjectStyle.TaskBar))
                 keyImplCat.CreateSubKey("{00021492-0000-0000-C000-000000000046}").Close();
 
             // Writing the GUID under the browser's Toolbar key makes the band load at startup; the
             // value is the display name.
-            if (0 != (((uint)dwStyle) & ((uint)BandObjectStyle.ExplorerToolbar)))
+            if (0 != (dwStyle & BandObjectStyle.ExplorerToolbar))
                 //Add to bands that will be loaded at startup.
                 using (RegistryKey keyToolbar = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Internet Explorer\Toolbar"))
                     keyToolbar.SetValue(sGUID,dwName);
@@ -591,7 +591,7 @@ namespace ToolbarLib
             }
 
             // DeleteValue with false does not throw when the value is already gone.
-            if (0 != (((uint)dwStyle) & ((uint)BandObjectStyle.ExplorerToolbar)))
+            if (0 != (dwStyle & BandObjectStyle.ExplorerToolbar))
                 Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Internet Explorer\Toolbar")
                     .DeleteValue(sGUID, false);
 

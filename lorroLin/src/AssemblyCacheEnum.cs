@@ -44,7 +44,7 @@ namespace lorroLin
             // without calling it again.
             if (done) return null;
 
-            hr = m_AssemblyEnum.GetNextAssembly(IntPtr.Zero, out asmName, (UInt32)0);
+            hr = m_AssemblyEnum.GetNextAssembly(IntPtr.Zero, out asmName, 0);
             if (hr < 0)
             {
 
@@ -73,7 +73,7 @@ namespace lorroLin
             StringBuilder sb = new StringBuilder(1024);
             uint size = (uint)sb.Capacity;
 
-            int hr = fusionAsmName.GetDisplayName(sb, ref size, (uint)
+            int hr = fusionAsmName.GetDisplayName(sb, ref size,
                 CreateAssemblyNameDisplayFlags.ASM_DISPLAYF_VERSION |
                 CreateAssemblyNameDisplayFlags.ASM_DISPLAYF_CULTURE |
                 CreateAssemblyNameDisplayFlags.ASM_DISPLAYF_PUBLIC_KEY_TOKEN |

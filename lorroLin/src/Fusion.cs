@@ -71,7 +71,7 @@ namespace lorroLin
         GAC = 0x2,
     }
 
-    // Constants rather than an enum: GetFullName combines them with a uint.
+    // Constants rather than an enum: GetFullName combines them into the uint that GetDisplayName takes.
     internal static class CreateAssemblyNameDisplayFlags
     {
         public const uint ASM_DISPLAYF_VERSION = 0x1;
