@@ -535,8 +535,8 @@ namespace ToolbarLib
 
             object[] attributes = t.GetCustomAttributes(typeof(BandObjectAttribute), false);
 
-            string dwName = t.Name;
-            string dwHelpText = t.Name;
+            string sName = t.Name;
+            string sHelpText = t.Name;
             BandObjectStyle dwStyle = 0;
 
             // The attribute is used only when exactly one is present. A null Name or HelpText
@@ -544,14 +544,14 @@ namespace ToolbarLib
             // key is written.
             if (attributes.Length == 1)
             {
-                if (((BandObjectAttribute)attributes[0]).Name != null) dwName = ((BandObjectAttribute)attributes[0]).Name;
-                if (((BandObjectAttribute)attributes[0]).HelpText != null) dwHelpText = ((BandObjectAttribute)attributes[0]).HelpText;
+                if (((BandObjectAttribute)attributes[0]).Name != null) sName = ((BandObjectAttribute)attributes[0]).Name;
+                if (((BandObjectAttribute)attributes[0]).HelpText != null) sHelpText = ((BandObjectAttribute)attributes[0]).HelpText;
                 dwStyle = ((BandObjectAttribute)attributes[0]).Style;
             }
 
-            keyParent.SetValue(null, dwName);           // Standardwert, BandObject-Name
-            keyParent.SetValue("MenuText", dwName);     // Menüanzeigename
-            keyParent.SetValue("HelpText", dwHelpText);     // Menühelptext
+            keyParent.SetValue(null, sName);           // Standardwert, BandObject-Name
+            keyParent.SetValue("MenuText", sName);     // Menüanzeigename
+            keyParent.SetValue("HelpText", sHelpText);     // Menühelptext
 
             // ICO H Implemented Category
             if (0 != (dwStyle & BandObjectStyle.Horizontal))
@@ -570,7 +570,7 @@ namespace ToolbarLib
             if (0 != (dwStyle & BandObjectStyle.ExplorerToolbar))
                 //Add to bands that will be loaded at startup.
                 using (RegistryKey keyToolbar = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Internet Explorer\Toolbar"))
-                    keyToolbar.SetValue(sGUID,dwName);
+                    keyToolbar.SetValue(sGUID,sName);
 
             keyImplCat.Close();
             keyParent.Close();
